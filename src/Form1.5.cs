@@ -134,7 +134,7 @@ namespace ColourStudio {
 				{
 					// Opening the file straight from disk and copying it the same way as a dropped
 					// image means the same CheckColors step runs on both paths.
-					Bitmap OldBmp = new Bitmap(recoverpath + "\\StudioBMPs\\" + LB_BitMapDir.SelectedItem.ToString() + "\\" + LB_BMPs.SelectedItem.ToString() + ".bmp");
+					Bitmap OldBmp = new Bitmap((recoverpath + "\\StudioBMPs\\" + LB_BitMapDir.SelectedItem.ToString() + "\\" + LB_BMPs.SelectedItem.ToString() + ".bmp").Replace('\\', Path.DirectorySeparatorChar));
 					Bitmap NewBmp = new Bitmap(OldBmp.Width, OldBmp.Height);
 					Graphics End = Graphics.FromImage(NewBmp);
 					End.DrawImage(OldBmp, 0, 0);
@@ -228,7 +228,7 @@ namespace ColourStudio {
 				
 				// The file is written before DefaultBmp is replaced, so DefaultBmp then points at
 				// the bitmap that was just saved.
-				RetBmp.Save(BmpPath,  System.Drawing.Imaging.ImageFormat.Bmp);	
+				RetBmp.Save(BmpPath.Replace('\\', Path.DirectorySeparatorChar),  System.Drawing.Imaging.ImageFormat.Bmp);	
 				DefaultBmp = RetBmp;
 				ReplaceColors();			
 			
