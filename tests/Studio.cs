@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ColourStudio.Tests
+{
+	// The real Form1 as Main creates it, shown under X with a fresh temporary folder as its start
+	// folder. Every message box it opens is read into Messages and answered with Answer.
+	sealed class Studio : IDisposable
+	{
+		public const string DefaultCode = "9 223 224 127 128 129 130 131 132 133 221 219 217 215 210 39";
+		public readonly Form1 Form;
+		public readonly string Folder;
+		public readonly List<string> Messages = new List<string>();
+		public string Answer = "Yes";
+		readonly Timer answerer = new Timer();
+
+		public Studio(string folder = null)
+		{
+			Folder = folder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+			Environment.CurrentDirectory = Folder;
+			answerer.Interval = 20;
+			answerer.Tick += AnswerBoxes;
+			answerer.Start();
+			Form = new Form1();
+			Form.Show();
+			Application.DoEvents();
+		}
+
+		void AnswerBoxes(object sender, EventArgs e)
+		{
+			foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+			{
+				Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+				Button[] buttons = box.Controls.OfType<Button>().ToArray();
+				(buttons.FirstOrDefault(b => b.Text == Answer) ?? buttons[0]).PerformClick();
+			}
+		}
+
+		public string Code
+		{
+			get { return string.Join(" ", Form.LabNo.Select(l => l.Text)); }
+		}
+
+		public Bitmap Picture
+		{
+			get { return (Bitmap)Form.PictureBox1.Image; }
+		}
+
+		public void Apply(string code)
+		{
+			Form.TB_PaintCode.Text = code;
+			Form.Button_ApplyCode.PerformClick();
+		}
+
+		// Raises a control's drag events as a drop of data on it would, at screen point (x, y).
+		public static void Drop(Control target, object data, int x = 0, int y = 0)
+		{
+			var args = new DragEventArgs(data as IDataObject ?? new DataObject(data), 0, x, y, DragDropEffects.All, DragDropEffects.None);
+			Raise(target, "OnDragEnter", args);
+			Raise(target, "OnDragDrop", args);
+		}
+
+		public static void Raise(Control target, string method, EventArgs args)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { args });
+		}
+
+		// Writes a picture of the given palette colours, one column each, and drops it on the picture.
+		public void DropPicture(params Color[] columns)
+		{
+			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bmp");
+			using (var bit = new Bitmap(columns.Length, 2))
+			{
+				for (int i = 0; i < columns.Length; i++)
+				{
+					bit.SetPixel(i, 0, columns[i]);
+					bit.SetPixel(i, 1, columns[i]);
+				}
+				bit.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+			}
+			Drop(Form.PictureBox1, new DataObject(DataFormats.FileDrop, new[] { file }));
+		}
+
+		public T Open<T>() where T : Form
+		{
+			Application.DoEvents();
+			return Application.OpenForms.OfType<T>().Single();
+		}
+
+		public void Dispose()
+		{
+			answerer.Dispose();
+			foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+				open.Dispose();
+			Environment.CurrentDirectory = Path.GetTempPath();
+		}
+	}
+}
