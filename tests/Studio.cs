@@ -12,7 +12,8 @@ using Xunit;
 namespace ColourStudio.Tests
 {
 	// The real Form1 as Main creates it, shown under X with a fresh temporary folder as its start
-	// folder. Every message box it opens is read into Messages and answered with Answer.
+	// folder. Every message box it opens is read into Messages and answered with Answer; a file
+	// dialog is given FileAnswer, of its FileType'th type, and accepted.
 	sealed class Studio : IDisposable
 	{
 		public const string DefaultCode = "9 223 224 127 128 129 130 131 132 133 221 219 217 215 210 39";
@@ -20,7 +21,11 @@ namespace ColourStudio.Tests
 		public readonly string Folder;
 		public readonly List<string> Messages = new List<string>();
 		public string Answer = "Yes";
+		public string FileAnswer;
+		public int FileType = 1;
 		readonly Timer answerer = new Timer();
+		readonly HashSet<Form> answered = new HashSet<Form>();
+		readonly Dictionary<Form, int> shown = new Dictionary<Form, int>();
 
 		public Studio(string folder = null)
 		{
@@ -38,9 +43,37 @@ namespace ColourStudio.Tests
 		{
 			foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
 			{
-				Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+				if (!answered.Add(box))
+					continue;
+				Messages.Add((string)Field(box, "msgbox_text"));
 				Button[] buttons = box.Controls.OfType<Button>().ToArray();
 				(buttons.FirstOrDefault(b => b.Text == Answer) ?? buttons[0]).PerformClick();
+			}
+			foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
+			{
+				// Mono's file dialog hangs when it is changed inside a timer tick or before it has
+				// listed its folder, so it is filled in a moment after it is first seen.
+				if (!shown.ContainsKey(dialog))
+					shown[dialog] = Environment.TickCount;
+				if (Environment.TickCount - shown[dialog] < 300 || !answered.Add(dialog))
+					continue;
+				object owner = Field(dialog, "owner");
+				dialog.BeginInvoke((MethodInvoker)delegate
+				{
+					((ComboBox)Field(owner, "fileTypeComboBox")).SelectedIndex = FileType - 1;
+					((ComboBox)Field(owner, "fileNameComboBox")).Text = FileAnswer;
+					((Button)Field(owner, "openSaveButton")).PerformClick();
+				});
+			}
+		}
+
+		static object Field(object target, string name)
+		{
+			for (Type type = target.GetType(); ; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+				if (field != null)
+					return field.GetValue(target);
 			}
 		}
 
@@ -76,7 +109,7 @@ namespace ColourStudio.Tests
 		// Writes a picture of the given palette colours, one column each, and drops it on the picture.
 		public void DropPicture(params Color[] columns)
 		{
-			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bmp");
+			string file = Path.Combine(Folder, Path.GetRandomFileName() + ".bmp");
 			using (var bit = new Bitmap(columns.Length, 2))
 			{
 				for (int i = 0; i < columns.Length; i++)
@@ -101,6 +134,7 @@ namespace ColourStudio.Tests
 			foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
 				open.Dispose();
 			Environment.CurrentDirectory = Path.GetTempPath();
+			Directory.Delete(Folder, true);
 		}
 	}
 }
