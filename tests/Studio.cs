@@ -17,7 +17,7 @@ namespace ColourStudio.Tests
 	sealed class Studio : IDisposable
 	{
 		public const string DefaultCode = "9 223 224 127 128 129 130 131 132 133 221 219 217 215 210 39";
-		public readonly Form1 Form;
+		public Form1 Form;
 		public readonly string Folder;
 		public readonly List<string> Messages = new List<string>();
 		public string Answer = "Yes";
@@ -34,6 +34,14 @@ namespace ColourStudio.Tests
 			answerer.Interval = 20;
 			answerer.Tick += AnswerBoxes;
 			answerer.Start();
+			Restart();
+		}
+
+		// Starts the program again in the same folder, as a user would after closing it.
+		public void Restart()
+		{
+			if (Form != null)
+				Form.Dispose();
 			Form = new Form1();
 			Form.Show();
 			Application.DoEvents();
