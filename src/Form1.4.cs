@@ -164,6 +164,7 @@ namespace ColourStudio
 		     		lineEnd = Strings.InStr(start, text, "\r\n", CompareMethod.Binary);
 		     	}
 		     }
+		    this.RunPaintBackup();
 		    
         	result = null;
             fileStream = null;
@@ -205,6 +206,7 @@ namespace ColourStudio
 		    		lineEnd = Strings.InStr(start, text, "\r\n", CompareMethod.Binary);
 		    	}
 		    }
+		    this.RunPaintBackup();
 		    result = null;
 		    fileStream = null;
 		    streamReader = null;
@@ -907,7 +909,10 @@ namespace ColourStudio
 
 		private void MI_HowToMakeBits_Click(object sender, EventArgs e)
 		{
-		  Process.Start("http://www.colourtools.example/utils/colourstudio/makebitmaps/index.html");
+		  string page = "http://www.colourtools.example/utils/colourstudio/makebitmaps/index.html";
+		  // Mono's shell execute does not open an address itself; the desktop's opener does.
+		  try { Process.Start(page); }
+		  catch (System.ComponentModel.Win32Exception) { Process.Start("xdg-open", page); }
 		}
 
 		private void MI_About_Click(object sender, EventArgs e)
