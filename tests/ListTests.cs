@@ -102,6 +102,8 @@ namespace ColourStudio.Tests
 				File.WriteAllText(studio.FileAnswer, "1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16\r\n\r\n5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20");
 				studio.Form.MI_JustPaintCodes.PerformClick();
 				Assert.Equal(new[] { "Other: 1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16: PaintCode 1", "Other: 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20: PaintCode 2" }, Items(studio));
+				studio.Restart();
+				Assert.Equal("Other: 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20: PaintCode 2", Items(studio)[1]);
 			}
 		}
 	}
