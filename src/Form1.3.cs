@@ -738,7 +738,10 @@ namespace ColourStudio
             of.DefaultExt = "*.txt";
             of.Filter = "Paint Codes|*.txt";
             if (of.ShowDialog() == DialogResult.OK & of.FileName.Length > 0)
+            {
                 LoadPaintCodes(of.FileName);
+                RunPaintBackup();
+            }
         }
 
         /// <summary>

@@ -164,7 +164,6 @@ namespace ColourStudio
 		     		lineEnd = Strings.InStr(start, text, "\r\n", CompareMethod.Binary);
 		     	}
 		     }
-		    this.RunPaintBackup();
 		    
         	result = null;
             fileStream = null;
