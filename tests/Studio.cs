@@ -25,12 +25,14 @@ namespace ColourStudio.Tests
 		public int FileType = 1;
 		readonly Timer answerer = new Timer();
 		readonly HashSet<Form> answered = new HashSet<Form>();
-		readonly Dictionary<Form, int> shown = new Dictionary<Form, int>();
+		readonly Dictionary<Form, int> answerAt = new Dictionary<Form, int>();
 
 		public Studio(string folder = null)
 		{
 			Folder = folder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 			Environment.CurrentDirectory = Folder;
+			// Mono's file dialogs open in the desktop folder and refuse to save while it is missing.
+			Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
 			answerer.Interval = 20;
 			answerer.Tick += AnswerBoxes;
 			answerer.Start();
@@ -59,12 +61,14 @@ namespace ColourStudio.Tests
 			}
 			foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
 			{
-				// Mono's file dialog hangs when it is changed inside a timer tick or before it has
-				// listed its folder, so it is filled in a moment after it is first seen.
-				if (!shown.ContainsKey(dialog))
-					shown[dialog] = Environment.TickCount;
-				if (Environment.TickCount - shown[dialog] < 300 || !answered.Add(dialog))
+				// Mono's file dialog hangs when it is changed inside a timer tick, and loses an answer
+				// given before it is ready, so it is answered a moment after it is first seen and
+				// again each second for as long as it stays open.
+				if (!answerAt.ContainsKey(dialog))
+					answerAt[dialog] = Environment.TickCount + 300;
+				if (Environment.TickCount - answerAt[dialog] < 0)
 					continue;
+				answerAt[dialog] = Environment.TickCount + 1000;
 				object owner = Field(dialog, "owner");
 				dialog.BeginInvoke((MethodInvoker)delegate
 				{
