@@ -311,10 +311,10 @@ namespace ColourStudio
                 {
                     ProjectData.SetProjectError(ex);
                     Exception e = ex;
-                    // If the FileStream constructor itself threw, strwrite and fs are still null
-                    // here and these Close calls throw out of the catch block.
-                    strwrite.Close();
-                    fs.Close();
+                    if (strwrite != null)
+                        strwrite.Close();
+                    if (fs != null)
+                        fs.Close();
                     Thread.Sleep(10);
                     finis = false;
                     ProjectData.ClearProjectError();

@@ -228,6 +228,11 @@ namespace ColourStudio.Tests
 				form.MI_PaintCodes.PerformClick();
 				Assert.Equal(form.LV_PaintCodes.Bottom + 3, form.Panel_BMPFiles.Top);
 				Assert.Contains("PaintCodes = True\r\nBMPs = False", File.ReadAllText(Path.Combine(studio.Folder, "ColourStudio.hsf")));
+				// A settings file held by another reader is written once it is let go.
+				var held = new FileStream(Path.Combine(studio.Folder, "ColourStudio.hsf"), FileMode.Open, FileAccess.Read, FileShare.None);
+				System.Threading.Tasks.Task.Delay(500).ContinueWith(t => held.Dispose());
+				form.MI_BMPfiles.PerformClick();
+				Assert.Contains("BMPs = True", File.ReadAllText(Path.Combine(studio.Folder, "ColourStudio.hsf")));
 			}
 		}
 
