@@ -629,10 +629,13 @@ namespace ColourStudio
                 {
                     // The file is copied and then redrawn into a fresh bitmap so the result is a
                     // 32-bit bitmap that no longer depends on the opened file.
-                    Bitmap bit0 = new Bitmap(Image.FromFile(of.FileName));
+                    Image img = Image.FromFile(of.FileName);
+                    Bitmap bit0 = new Bitmap(img);
+                    img.Dispose();
                     Bitmap bit = new Bitmap(bit0.Width, bit0.Height);
                     var g = Graphics.FromImage(bit);
                     g.DrawImage(bit0, 0, 0);
+                    g.Dispose();
                     bit0.Dispose();
                     // CheckColors snaps every pixel to the palette before the preview is built
                     // from it.
