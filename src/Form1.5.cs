@@ -56,10 +56,13 @@ namespace ColourStudio {
 			{
 				// Only the first dropped file is used. Copying the pixels into a fresh bitmap
 				// means the new bitmap does not depend on OldBmp, which can then be disposed.
-				Bitmap OldBmp = new Bitmap(Image.FromFile(((Array)(e.Data.GetData(DataFormats.FileDrop))).GetValue(0).ToString()));
+				Image Dropped = Image.FromFile(((Array)(e.Data.GetData(DataFormats.FileDrop))).GetValue(0).ToString());
+				Bitmap OldBmp = new Bitmap(Dropped);
+				Dropped.Dispose();
 				Bitmap NewBmp = new Bitmap(OldBmp.Width, OldBmp.Height);
 				Graphics End = Graphics.FromImage(NewBmp);
 				End.DrawImage(OldBmp, 0, 0);
+				End.Dispose();
 				OldBmp.Dispose();
 				// The second argument is true here and false when loading from the library list.
 				DefaultBmp = CheckColors(NewBmp, true);
@@ -138,6 +141,7 @@ namespace ColourStudio {
 					Bitmap NewBmp = new Bitmap(OldBmp.Width, OldBmp.Height);
 					Graphics End = Graphics.FromImage(NewBmp);
 					End.DrawImage(OldBmp, 0, 0);
+					End.Dispose();
 					OldBmp.Dispose();
 					DefaultBmp = CheckColors(NewBmp, false);
 					ReplaceColors();
@@ -203,6 +207,7 @@ namespace ColourStudio {
 					}
 					else
 					{
+					RetBmp.Dispose();
 					RetBmp = new Bitmap(DefaultBmp);
 				}
 				}
