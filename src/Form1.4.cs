@@ -940,6 +940,10 @@ namespace ColourStudio
 		    this.ReplaceColors();
 		}
 
+		// One generator serves every Scramble call, so the groups that one click scrambles do not
+		// share a clock seed and the same order.
+		private readonly Random random = new Random();
+
 		/// <summary>
 		/// Rearranges the five labels of one group in random order. Slot value 0 marks a free slot,
 		/// so each label value lands in a distinct slot, e.g. group 2 covers labels 10 to 14.
@@ -947,7 +951,6 @@ namespace ColourStudio
 		private object Scramble(int GroupNo)
 		{
 			int[] slots = new int[5];
-			Random random = new Random();
 			for (int i = 0; i <= 4; i++)
 			{
 			int slot = random.Next(0, 5);
