@@ -99,10 +99,9 @@ namespace ColourStudio
 		private int VzPalIndex(Color InCol)
 		{
 			//return the closest index to the colour passed
-			string[] h = VzPalletText;
 			// An exact match needs VzPalletText to hold entries as "R,G,B" decimal text in the
 			// same order as VzPallet, so the index found here is also a palette index.
-			int a = Array.IndexOf(h, System.Convert.ToString(InCol.R) + "," + System.Convert.ToString(InCol.G) + "," + System.Convert.ToString(InCol.B));
+			int a = Array.IndexOf(VzPalletText, System.Convert.ToString(InCol.R) + "," + System.Convert.ToString(InCol.G) + "," + System.Convert.ToString(InCol.B));
 			// Only colours that are not in the palette pay for the full nearest-colour scan.
 			if (a == -1)
 				a = FindNearest(InCol);
@@ -120,23 +119,19 @@ namespace ColourStudio
 			int r;
 			int g;
 			int b;
-			r = System.Convert.ToInt32(InCol.R);
-			g = System.Convert.ToInt32(InCol.G);
-			b = System.Convert.ToInt32(InCol.B);
+			r = InCol.R;
+			g = InCol.G;
+			b = InCol.B;
 			//Generate distance from each colour in the palet to find nearest match
-			int b1; int g1; int r1;
+			int r1; int g1; int b1;
 			for (x = 0; x <= VzPallet.Length - 1; x++)
 			{
-				b1 = VzPallet[x].R;
+				r1 = VzPallet[x].R;
 				g1 = VzPallet[x].G;
-				r1 = VzPallet[x].B;
-				// R and B are stored under swapped names, but each is compared with the same
-				// channel of the input (b1 holds R and is compared with r; r1 holds B and is
-				// compared with b), so the match is channel for channel. Keep the pairing if the
-				// names are tidied.
-				distnce = System.Convert.ToInt32(Math.Round(Math.Sqrt((b1 - r) * (b1 - r))));
+				b1 = VzPallet[x].B;
+				distnce = System.Convert.ToInt32(Math.Round(Math.Sqrt((r1 - r) * (r1 - r))));
 				distnce = System.Convert.ToInt32(Math.Round(distnce + Math.Sqrt((g1 - g) * (g1 - g))));
-				distnce = System.Convert.ToInt32(Math.Round(distnce + Math.Sqrt((r1 - b) * (r1 - b))));
+				distnce = System.Convert.ToInt32(Math.Round(distnce + Math.Sqrt((b1 - b) * (b1 - b))));
 				// A strict comparison means that on a tie the lowest palette index wins.
 				if (distnce < dst)
 				{
