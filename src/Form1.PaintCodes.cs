@@ -28,7 +28,6 @@ namespace ColourStudio
                     step = 17;
                 }
             }
-            object result = null;
             if (!this.MI_DownGrad.Checked)
             {
                 for (step = 0; step <= steps - 1; step++)
@@ -73,7 +72,7 @@ namespace ColourStudio
                     }
                 }
             }
-            return result;
+            return null;
         }
 
 		/// <summary>
@@ -83,7 +82,6 @@ namespace ColourStudio
 		/// </summary>
 		private object SavePaintCodes(string FileName, bool BackupYN)
         {
-            object result;
             if (this.LV_PaintCodes.Items.Count > 0 | BackupYN)
 	        {
 	            string text = "";
@@ -121,8 +119,7 @@ namespace ColourStudio
 	                Interaction.MsgBox("Error, no codes to save", MsgBoxStyle.OkOnly, null);
 	            }
 	        }
-        	result = null;
-        	return result;
+        	return null;
         }
 
 		/// <summary>
@@ -133,7 +130,6 @@ namespace ColourStudio
 		private object LoadPaintCodes(string FileName)
         {
             FileStream fileStream = new FileStream(FileName, FileMode.Open);
-            object result;
             StreamReader streamReader = new StreamReader(fileStream);
 		    string text = streamReader.ReadToEnd();
 		    streamReader.Close();
@@ -165,10 +161,7 @@ namespace ColourStudio
 		     	}
 		     }
 		    
-        	result = null;
-            fileStream = null;
-            streamReader = null;
-        	return result;
+        	return null;
         }
 
 		/// <summary>
@@ -178,7 +171,6 @@ namespace ColourStudio
 		private object LoadPaintCodes2(string FileName)
 		{
 		    FileStream fileStream = new FileStream(FileName, FileMode.Open);
-		    object result;
 		    StreamReader streamReader = new StreamReader(fileStream);
 		    string text = streamReader.ReadToEnd();
 		    streamReader.Close();
@@ -206,10 +198,7 @@ namespace ColourStudio
 		    	}
 		    }
 		    this.RunPaintBackup();
-		    result = null;
-		    fileStream = null;
-		    streamReader = null;
-		    return result;
+		    return null;
 		}
 
 		private void Button_AddToList_Click(object sender, EventArgs e)
@@ -299,7 +288,6 @@ namespace ColourStudio
 		/// </summary>
 		public object AddCodeToList(string Type, string ItemName, string PaintCode)
         {
-            object result;
             if (ItemName.Length > 0)
             {
                 int count = this.LV_PaintCodes.Items.Count;
@@ -309,15 +297,13 @@ namespace ColourStudio
                 this.LV_PaintCodes.Items[count].EnsureVisible();
                 this.RunPaintBackup();
             }
-            result = null;
-            return result;
+            return null;
         }
 
 		private object RunPaintBackup()
 		{
 		    this.SavePaintCodes(this.recoverpath + "\\ColourStudio.txt", true);
-		    object result = null;
-		    return result;
+		    return null;
 		}
 
 		private void ListView1_ItemDrag(object sender, ItemDragEventArgs e)
@@ -440,7 +426,6 @@ namespace ColourStudio
 
 		private object LV_PaintSelect()
 		{
-		    object result;
 		    if (LV_PaintCodes.SelectedIndices.Count > 0)
 		    {
 		        int index = LV_PaintCodes.SelectedIndices[0];
@@ -452,8 +437,7 @@ namespace ColourStudio
 		            this.ApplyCode(text);
 		        }
 		    }
-		    result = null;
-		    return result;
+		    return null;
 		}
 
 		private void Button_Gee_Click(object sender, EventArgs e)
@@ -468,7 +452,6 @@ namespace ColourStudio
 		/// </summary>
 		private object GeeGroups(int StartLab, int endLab)
 		{
-			object result = null;
 			Random random = new Random();
 		    int first = StartLab;
 		    int last = endLab;
@@ -487,7 +470,7 @@ namespace ColourStudio
 		    }
 		    this.TB_PaintCode.AppendText(this.LabNo[15].Text);
 		    
-		    return result;
+		    return null;
 		}
 
 		private void MI_Gee1_Click(object sender, EventArgs e)
@@ -834,7 +817,6 @@ namespace ColourStudio
 		/// </summary>
 		private object UndoColour()
 		{
-		    object result;
 		    if (this.LB_UndoBox.SelectedIndex > 0)
 		    {
 		        this.Undoing = true;
@@ -848,8 +830,7 @@ namespace ColourStudio
 		        }
 		        this.Undoing = false;
 		    }
-		    result = null;
-		    return result;
+		    return null;
 		}
 
 		/// <summary>
@@ -857,7 +838,6 @@ namespace ColourStudio
 		/// </summary>
 		private object RedoColour()
 		{
-		    object result;
 		    if (LB_UndoBox.SelectedIndex < LB_UndoBox.Items.Count - 1)
 		    {
 		        this.Undoing = true;
@@ -871,8 +851,7 @@ namespace ColourStudio
 		        this.MI_Undo.Enabled = true;
 		        this.Undoing = false;
 		    }
-		    result = null;
-		    return result;
+		    return null;
 		}
 
 		private void MI_Redo_Click(object sender, EventArgs e)

@@ -278,8 +278,7 @@ namespace ColourStudio
             // Index 255 closes the table; CheckColors excludes it from the paintable range by
             // testing below 255.
             VzPalletText[255] = "0,0,0";
-            object functionReturnValue = null;
-            return functionReturnValue;
+            return null;
         }
 
         private object SaveSettings()
@@ -292,7 +291,6 @@ namespace ColourStudio
             strOut = (string)(strOut + "PaintCodes = " + MI_PaintCodes.Checked.ToString() + "\r\n");
             strOut = (string)(strOut + "BMPs = " + MI_BMPfiles.Checked.ToString() + "\r\n");
             finis = false;
-            object functionReturnValue = default;
             System.IO.StreamWriter strwrite = null;
             // Retries until the settings file can be created, sleeping 10 ms between attempts, so
             // this loop never returns while the file stays unwritable.
@@ -310,7 +308,6 @@ namespace ColourStudio
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception e = ex;
                     if (strwrite != null)
                         strwrite.Close();
                     if (fs != null)
@@ -321,7 +318,7 @@ namespace ColourStudio
                 }
             }
 
-            return functionReturnValue;
+            return null;
         }
 
         private object LoadSettings()
@@ -329,7 +326,6 @@ namespace ColourStudio
             string fil = recoverpath + "\\ColourStudio.hsf";
             FileStream fs = null;
             string answer = null;
-            object functionReturnValue = default;
             System.IO.StreamReader strread = null;
             try
             {
@@ -342,7 +338,6 @@ namespace ColourStudio
             catch (System.Exception ex) 
             {
                 ProjectData.SetProjectError(ex);
-                Exception e = ex;
                 if (strread != null)
                     strread.Close();
                 if (fs != null)
@@ -382,7 +377,7 @@ namespace ColourStudio
             // Runs even when reading failed, so the layout is always recomputed from whatever
             // visibility the steps above left.
             PlacePaintBMPs();
-            return functionReturnValue;
+            return null;
         }
 
         private void Button_Enlarge_Click(object sender, EventArgs e)
@@ -426,8 +421,7 @@ namespace ColourStudio
             }
 
             ReplaceColors();
-            object functionReturnValue = default;
-            return functionReturnValue;
+            return null;
         }
 
         /// <summary>
@@ -492,13 +486,11 @@ namespace ColourStudio
             }
             while (l <= 14);
             RepaintCodeArr.SetValue(MakeNumber(Strings.Mid(paintcode, i)), 15);
-            object functionReturnValue = default;
-            return functionReturnValue;
+            return null;
         }
 
         private object ReplaceColors()
         {
-            object functionReturnValue = default;
             if (ProgLoaded)
             {
                 string s;
@@ -587,7 +579,7 @@ namespace ColourStudio
                 }
             }
 
-            return functionReturnValue;
+            return null;
         }
 
         /// <summary>
@@ -645,7 +637,6 @@ namespace ColourStudio
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception e1 = ex;
                     MessageBox.Show("Error: Invalid Picture Format");
                     ProjectData.ClearProjectError();
                 }
@@ -835,8 +826,7 @@ namespace ColourStudio
             while (i <= 14);
             TB_PaintCode.AppendText(LabNo[15].Text);
             ReplaceColors();
-            object functionReturnValue = default;
-            return functionReturnValue;
+            return null;
         }
     }
 }
