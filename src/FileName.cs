@@ -148,8 +148,8 @@ public class FileName : Form
         int y = Conversions.ToInteger(NewLateBinding.LateGet(NewLateBinding.LateGet(CallingForm, null, "location", new object[0], null, null, null), null, "y", new object[0], null, null, null));
         int W = Conversions.ToInteger(NewLateBinding.LateGet(CallingForm, null, "width", new object[0], null, null, null));
         int H = Conversions.ToInteger(NewLateBinding.LateGet(CallingForm, null, "height", new object[0], null, null, null));
-        int i = Convert.ToInt32(Math.Round((double)((W - this.Width) / 2.0)));
-        int j = Convert.ToInt32(Math.Round((double)((H - this.Height) / 2.0)));
+        int i = Convert.ToInt32(Math.Round((W - this.Width) / 2.0));
+        int j = Convert.ToInt32(Math.Round((H - this.Height) / 2.0));
         Location = new Point(i + x, j + y);
         Label_Border.Size = Size;
     }

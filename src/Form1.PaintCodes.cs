@@ -97,7 +97,7 @@ namespace ColourStudio
 	            {
 	                FileStream fileStream = new FileStream(FileName, FileMode.Create);
 	                StreamWriter streamWriter = new StreamWriter(fileStream);
-	                streamWriter.WriteLine(text.ToString());
+	                streamWriter.WriteLine(text);
 	                streamWriter.Close();
 	                fileStream.Close();
 	            }
@@ -334,9 +334,7 @@ namespace ColourStudio
 		    {
 		        return;
 		    }
-		    ListView listView = this.LV_PaintCodes;
-		    Point pt = new Point(e.X, e.Y);
-		    Point point = listView.PointToClient(pt);
+		    Point point = LV_PaintCodes.PointToClient(new Point(e.X, e.Y));
 		    ListViewItem itemAt = LV_PaintCodes.GetItemAt(point.X, point.Y);
 		    int targetIndex;
 		    if (itemAt == null)
@@ -453,9 +451,7 @@ namespace ColourStudio
 		private object GeeGroups(int StartLab, int endLab)
 		{
 			Random random = new Random();
-		    int first = StartLab;
-		    int last = endLab;
-		    for (int i = first; i <= last; i++)
+		    for (int i = StartLab; i <= endLab; i++)
 		    {
 		        int colourNo = random.Next(1, 239);
 		        this.LabNo[i].Text = colourNo.ToString();
@@ -630,7 +626,7 @@ namespace ColourStudio
 			int LabCode = 0;
 			if (val > 999)
 			{
-				val = (int)Math.Round(checked((double)val/1000d-1d));
+				val = (int)Math.Round(val/1000d-1d);
 				// Dropping a label on itself writes the currently selected palette colour into it
 				// instead.
 				if (LabNumber == val) LabCode = CurrentlySelected; else
@@ -939,7 +935,7 @@ namespace ColourStudio
 			}
 			for (int i = 0; i <= 4; i++)
 			{
-				int val = System.Convert.ToInt32(slots[i]);
+				int val = slots[i];
 				LabNo[i+5*GroupNo].Text = Conversions.ToString(val);
 				LabCode[i+5*GroupNo].BackColor = VzPallet[val];
 			}

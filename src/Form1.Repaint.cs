@@ -287,9 +287,9 @@ namespace ColourStudio
             bool finis = false;
             FileStream fs = null;
             string strOut = "Colour Studio Settings File\r\n";
-            strOut = (string)(strOut + "Advanced = " + MI_Advanced.Checked.ToString() + "\r\n");
-            strOut = (string)(strOut + "PaintCodes = " + MI_PaintCodes.Checked.ToString() + "\r\n");
-            strOut = (string)(strOut + "BMPs = " + MI_BMPfiles.Checked.ToString() + "\r\n");
+            strOut = strOut + "Advanced = " + MI_Advanced.Checked.ToString() + "\r\n";
+            strOut = strOut + "PaintCodes = " + MI_PaintCodes.Checked.ToString() + "\r\n";
+            strOut = strOut + "BMPs = " + MI_BMPfiles.Checked.ToString() + "\r\n";
             finis = false;
             System.IO.StreamWriter strwrite = null;
             // Retries until the settings file can be created, sleeping 10 ms between attempts, so
@@ -300,7 +300,7 @@ namespace ColourStudio
                 {
                     fs = new FileStream(fil, FileMode.Create);
                     strwrite = new System.IO.StreamWriter(fs);
-                    strwrite.WriteLine(strOut.ToString());
+                    strwrite.WriteLine(strOut);
                     strwrite.Close();
                     fs.Close();
                     finis = true;
@@ -398,7 +398,7 @@ namespace ColourStudio
             int i = 0;
             // The trailing space lets the loop below treat the last number like the others; "1 2
             // 3" becomes "1 2 3 " and yields three tokens.
-            Paintcode = (string)(Paintcode + " ");
+            Paintcode = Paintcode + " ";
             int R = Strings.InStr(Paintcode, " ", default);
             int l = 1;
             // Stops after sixteen tokens or when no separator is left, so a shorter code only
@@ -416,7 +416,7 @@ namespace ColourStudio
             for (i = 0; i <= 15; i++)
             {
                 // The label text is used directly as a palette index, so it must lie in 0 to 255.
-                R = (int)Conversions.ToInteger(LabNo[i].Text);
+                R = Conversions.ToInteger(LabNo[i].Text);
                 LabCode[i].BackColor = VzPallet[R];
             }
 
@@ -436,7 +436,7 @@ namespace ColourStudio
             {
                 W = Strings.Asc(Strings.Mid(word, i, 1));
                 if (47 < W & W < 58)
-                    temp = (string)(temp + Strings.Mid(word, i, 1));
+                    temp = temp + Strings.Mid(word, i, 1);
             }
 
             if (StringType.StrCmp(temp, "", false) == 0)
@@ -457,7 +457,7 @@ namespace ColourStudio
             {
                 W = Strings.Asc(Strings.Mid(word, i, 1));
                 if (47 < W & W < 58)
-                    temp = (string)(temp + Strings.Mid(word, i, 1));
+                    temp = temp + Strings.Mid(word, i, 1);
             }
 
             if (StringType.StrCmp(temp, "", false) == 0)
