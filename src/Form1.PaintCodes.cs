@@ -12,10 +12,11 @@ namespace ColourStudio
 	public partial class Form1 : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Writes a run of consecutive palette numbers into the code labels, starting at label a1.
-		/// The run length is the checked MIGrad entry from 2 to 16, or 2 if none is checked.
+		/// Writes a run of consecutive palette numbers into the code labels, starting at label
+		/// LabNumber. The run length is the checked MIGrad entry from 2 to 16, or 2 if none is
+		/// checked.
 		/// </summary>
-		private object DoGradMode(int a1, int PaintCodeNo)
+		private object DoGradMode(int LabNumber, int PaintCodeNo)
         {
             int step;
             int steps = 2;
@@ -32,13 +33,13 @@ namespace ColourStudio
             {
                 for (step = 0; step <= steps - 1; step++)
                 {
-                    this.LabNo[a1].Text = Conversions.ToString(PaintCodeNo);
-                    this.LabCode[a1].BackColor = this.VzPallet[PaintCodeNo];
+                    this.LabNo[LabNumber].Text = Conversions.ToString(PaintCodeNo);
+                    this.LabCode[LabNumber].BackColor = this.VzPallet[PaintCodeNo];
                     // The run stops at label 15, so a run starting at label 12 with 8 steps fills
                     // only 4 labels.
-                    if (a1 < 15)
+                    if (LabNumber < 15)
                     {
-                        a1++;
+                        LabNumber++;
                     }
                     else
                     {
@@ -56,11 +57,11 @@ namespace ColourStudio
             {
                 for (step = 0; step <= steps - 1; step++)
                 {
-                    this.LabNo[a1].Text = Conversions.ToString(PaintCodeNo);
-                    this.LabCode[a1].BackColor = this.VzPallet[PaintCodeNo];
-                    if (a1 < 15)
+                    this.LabNo[LabNumber].Text = Conversions.ToString(PaintCodeNo);
+                    this.LabCode[LabNumber].BackColor = this.VzPallet[PaintCodeNo];
+                    if (LabNumber < 15)
                     {
-                        a1++;
+                        LabNumber++;
                     }
                     else
                     {
@@ -623,18 +624,18 @@ namespace ColourStudio
 		{
 			int LabNumber = MakeNumber(((Control)sender).Name);
 			int val = MakeNumber(e.Data.GetData("Text").ToString());
-			int LabCode = 0;
+			int PaintCodeNo = 0;
 			if (val > 999)
 			{
 				val = (int)Math.Round(val/1000d-1d);
 				// Dropping a label on itself writes the currently selected palette colour into it
 				// instead.
-				if (LabNumber == val) LabCode = CurrentlySelected; else
+				if (LabNumber == val) PaintCodeNo = CurrentlySelected; else
 				{
-					LabCode = Conversions.ToInteger(LabNo[val].Text);
+					PaintCodeNo = Conversions.ToInteger(LabNo[val].Text);
 				}
-			} else LabCode = val;
-			LabCodeClick(LabNumber, LabCode);
+			} else PaintCodeNo = val;
+			LabCodeClick(LabNumber, PaintCodeNo);
 		}
 
 		private void LabCode_Click(object sender, MouseEventArgs e)

@@ -797,21 +797,21 @@ namespace ColourStudio
         }
 
         /// <summary>
-        /// Sets slot a1 to palette index a3, then rebuilds the paint code text from all sixteen
-        /// labels and repaints.
+        /// Sets slot LabNumber to palette index PaintCodeNo, then rebuilds the paint code text from
+        /// all sixteen labels and repaints.
         /// </summary>
-        private object LabCodeClick(int a1, int a3)
+        private object LabCodeClick(int LabNumber, int PaintCodeNo)
         {
             // The last slot, 15, is always set alone; the others use gradient mode unless the
             // no-gradient option is on.
-            if (MI_NoGrad.Checked | a1 == 15)
+            if (MI_NoGrad.Checked | LabNumber == 15)
             {
-                LabNo[a1].Text = Conversions.ToString(a3);
-                LabCode[a1].BackColor = VzPallet[a3];
+                LabNo[LabNumber].Text = Conversions.ToString(PaintCodeNo);
+                LabCode[LabNumber].BackColor = VzPallet[PaintCodeNo];
             }
             else
             {
-                DoGradMode(a1, a3);
+                DoGradMode(LabNumber, PaintCodeNo);
             }
 
             // The text is rebuilt with single spaces and no trailing space, the layout that
