@@ -318,7 +318,7 @@ namespace ColourStudio
 		    for (int i = 0; i <= lastFormat; i++)
 		    {
 		        // Only drags of this list's own selected items are accepted as moves.
-		        if (e.Data.GetFormats()[i].Equals("System.Windows.Forms.ListView+SelectedListViewItemCollection"))
+		        if (e.Data.GetFormats()[i].Equals(typeof(ListView.SelectedListViewItemCollection).FullName))
 		        {
 		            e.Effect = DragDropEffects.Move;
 		        }
@@ -606,7 +606,7 @@ namespace ColourStudio
 		{
 			if (e.Data.GetDataPresent(typeof(string)))
 			{
-				int val = MakeNumber(e.Data.GetData("Text").ToString());
+				int val = MakeNumber(e.Data.GetData(DataFormats.Text).ToString());
 				// Values above 999 are drags between code labels and are always accepted.
 				if (MI_Advanced.Checked && SuperAdvanced || (val > 0 && val < 239) || val > 999)
 				{
@@ -623,7 +623,7 @@ namespace ColourStudio
 		private void VzCode_DragDrop(object sender, DragEventArgs e)
 		{
 			int LabNumber = MakeNumber(((Control)sender).Name);
-			int val = MakeNumber(e.Data.GetData("Text").ToString());
+			int val = MakeNumber(e.Data.GetData(DataFormats.Text).ToString());
 			int PaintCodeNo = 0;
 			if (val > 999)
 			{
