@@ -43,8 +43,6 @@ namespace ColourStudio
 			VzPallet[18] = Color.FromArgb(255, 207, 43);
 			VzPallet[19] = Color.FromArgb(255, 191, 39);
 			VzPallet[20] = Color.FromArgb(255, 175, 39);
-			// Slots 36 to 45 form a red ramp that keeps green and blue at zero. Red drops by
-			// roughly 20 per step, from 239 down to 51.
 			VzPallet[21] = Color.FromArgb(255, 147, 31);
 			VzPallet[22] = Color.FromArgb(255, 119, 23);
 			VzPallet[23] = Color.FromArgb(255, 91, 19);
@@ -60,6 +58,8 @@ namespace ColourStudio
 			VzPallet[33] = Color.FromArgb(255, 91, 91);
 			VzPallet[34] = Color.FromArgb(247, 59, 59);
 			VzPallet[35] = Color.FromArgb(243, 27, 27);
+			// Slots 36 to 45 form a red ramp that keeps green and blue at zero. Red drops by
+			// roughly 20 per step, from 239 down to 51.
 			VzPallet[36] = Color.FromArgb(239, 0, 0);
 			VzPallet[37] = Color.FromArgb(223, 0, 0);
 			VzPallet[38] = Color.FromArgb(203, 0, 0);
@@ -93,8 +93,6 @@ namespace ColourStudio
 			VzPallet[66] = Color.FromArgb(251, 219, 191);
 			VzPallet[67] = Color.FromArgb(251, 211, 179);
 			VzPallet[68] = Color.FromArgb(251, 203, 167);
-			// This entry holds the same value as slot 22, (255, 119, 23). A reverse lookup that
-			// stops at the first match will return 22 for this colour, never 84.
 			VzPallet[69] = Color.FromArgb(251, 195, 155);
 			VzPallet[70] = Color.FromArgb(255, 187, 143);
 			VzPallet[71] = Color.FromArgb(255, 179, 131);
@@ -110,6 +108,8 @@ namespace ColourStudio
 			VzPallet[81] = Color.FromArgb(155, 31, 7);
 			VzPallet[82] = Color.FromArgb(191, 63, 15);
 			VzPallet[83] = Color.FromArgb(223, 91, 19);
+			// This entry holds the same value as slot 22, (255, 119, 23). A reverse lookup that
+			// stops at the first match will return 22 for this colour, never 84.
 			VzPallet[84] = Color.FromArgb(255, 119, 23);
 			VzPallet[85] = Color.FromArgb(203, 87, 35);
 			VzPallet[86] = Color.FromArgb(211, 103, 55);
@@ -174,8 +174,6 @@ namespace ColourStudio
 			VzPallet[145] = Color.FromArgb(147, 139, 55);
 			VzPallet[146] = Color.FromArgb(159, 163, 79);
 			VzPallet[147] = Color.FromArgb(167, 179, 103);
-			// Slots 163 to 180 run from dark navy (0, 0, 95) up to a near-white blue (251, 251,
-			// 255). The blue channel reaches 255 only from slot 178 onward.
 			VzPallet[148] = Color.FromArgb(175, 195, 135);
 			VzPallet[149] = Color.FromArgb(195, 215, 171);
 			VzPallet[150] = Color.FromArgb(171, 123, 67);
@@ -191,11 +189,11 @@ namespace ColourStudio
 			VzPallet[160] = Color.FromArgb(207, 147, 43);
 			VzPallet[161] = Color.FromArgb(191, 123, 35);
 			VzPallet[162] = Color.FromArgb(179, 103, 27);
+			// Slots 163 to 180 run from dark navy (0, 0, 95) up to a near-white blue (251, 251,
+			// 255). The blue channel reaches 255 only from slot 178 onward.
 			VzPallet[163] = Color.FromArgb(0, 0, 95);
 			VzPallet[164] = Color.FromArgb(7, 7, 135);
 			VzPallet[165] = Color.FromArgb(11, 11, 175);
-			// Slots 181 to 186 are cyans with green equal to blue, moving from light (219, 255,
-			// 255) to saturated (0, 183, 183).
 			VzPallet[166] = Color.FromArgb(27, 27, 219);
 			VzPallet[167] = Color.FromArgb(39, 47, 219);
 			VzPallet[168] = Color.FromArgb(55, 67, 223);
@@ -211,6 +209,8 @@ namespace ColourStudio
 			VzPallet[178] = Color.FromArgb(223, 235, 255);
 			VzPallet[179] = Color.FromArgb(231, 243, 255);
 			VzPallet[180] = Color.FromArgb(251, 251, 255);
+			// Slots 181 to 186 are cyans with green equal to blue, moving from light (219, 255,
+			// 255) to saturated (0, 183, 183).
 			VzPallet[181] = Color.FromArgb(219, 255, 255);
 			VzPallet[182] = Color.FromArgb(163, 239, 239);
 			VzPallet[183] = Color.FromArgb(115, 223, 223);
@@ -230,8 +230,6 @@ namespace ColourStudio
 			VzPallet[197] = Color.FromArgb(51, 123, 83);
 			VzPallet[198] = Color.FromArgb(79, 135, 95);
 			VzPallet[199] = Color.FromArgb(99, 155, 111);
-			// Slots 215 to 222 hold green at a fixed red of 7, except slot 215 which has red 0.
-			// Green falls by 20 per step, from 207 to 67, so for instance slot 218 is (7, 147, 0).
 			VzPallet[200] = Color.FromArgb(91, 167, 123);
 			VzPallet[201] = Color.FromArgb(111, 175, 135);
 			VzPallet[202] = Color.FromArgb(159, 195, 115);
@@ -240,9 +238,6 @@ namespace ColourStudio
 			VzPallet[205] = Color.FromArgb(79, 167, 31);
 			VzPallet[206] = Color.FromArgb(59, 183, 35);
 			VzPallet[207] = Color.FromArgb(43, 199, 51);
-			// Slots 223 to 238 are neutral greys with equal channels, running dark to light. Most
-			// steps are 16, so slot 226 is 63 and slot 227 is 79, but the top end closes in on
-			// white with steps of 12: 223 to 235 to 247.
 			VzPallet[208] = Color.FromArgb(87, 211, 51);
 			VzPallet[209] = Color.FromArgb(139, 227, 63);
 			VzPallet[210] = Color.FromArgb(195, 239, 75);
@@ -250,6 +245,8 @@ namespace ColourStudio
 			VzPallet[212] = Color.FromArgb(163, 243, 43);
 			VzPallet[213] = Color.FromArgb(107, 231, 27);
 			VzPallet[214] = Color.FromArgb(55, 219, 11);
+			// Slots 215 to 222 hold green at a fixed red of 7, except slot 215 which has red 0.
+			// Green falls by 20 per step, from 207 to 67, so for instance slot 218 is (7, 147, 0).
 			VzPallet[215] = Color.FromArgb(0, 207, 0);
 			VzPallet[216] = Color.FromArgb(7, 187, 0);
 			VzPallet[217] = Color.FromArgb(7, 167, 0);
@@ -258,10 +255,10 @@ namespace ColourStudio
 			VzPallet[220] = Color.FromArgb(7, 107, 0);
 			VzPallet[221] = Color.FromArgb(7, 87, 0);
 			VzPallet[222] = Color.FromArgb(7, 67, 0);
+			// Slots 223 to 238 are neutral greys with equal channels, running dark to light. Most
+			// steps are 16, so slot 226 is 63 and slot 227 is 79, but the top end closes in on
+			// white with steps of 12: 223 to 235 to 247.
 			VzPallet[223] = Color.FromArgb(19, 19, 19);
-			// Slots 239 to 248 are blue-tinted greys in which blue is always 24 above red and
-			// green is 4 above red, at least from slot 240 on. Slot 240, for example, is (63, 67,
-			// 87).
 			VzPallet[224] = Color.FromArgb(31, 31, 31);
 			VzPallet[225] = Color.FromArgb(47, 47, 47);
 			VzPallet[226] = Color.FromArgb(63, 63, 63);
@@ -272,13 +269,13 @@ namespace ColourStudio
 			VzPallet[231] = Color.FromArgb(143, 143, 143);
 			VzPallet[232] = Color.FromArgb(159, 159, 159);
 			VzPallet[233] = Color.FromArgb(175, 175, 175);
-			// Slots 249 to 253 are teal greys in which green equals blue and both sit above red,
-			// for example (103, 127, 127) in slot 251.
 			VzPallet[234] = Color.FromArgb(191, 191, 191);
 			VzPallet[235] = Color.FromArgb(207, 207, 207);
 			VzPallet[236] = Color.FromArgb(223, 223, 223);
 			VzPallet[237] = Color.FromArgb(235, 235, 235);
 			VzPallet[238] = Color.FromArgb(247, 247, 247);
+			// Slots 239 to 248 are blue-tinted greys in which green is 4 above red and blue is 24
+			// or 28 above red. Slot 240, for example, is (63, 67, 87).
 			VzPallet[239] = Color.FromArgb(43, 47, 71);
 			VzPallet[240] = Color.FromArgb(63, 67, 87);
 			VzPallet[241] = Color.FromArgb(83, 87, 107);
@@ -289,6 +286,8 @@ namespace ColourStudio
 			VzPallet[246] = Color.FromArgb(179, 183, 207);
 			VzPallet[247] = Color.FromArgb(199, 203, 223);
 			VzPallet[248] = Color.FromArgb(219, 223, 243);
+			// Slots 249 to 253 are teal greys in which green equals blue and both sit above red,
+			// for example (103, 127, 127) in slot 251.
 			VzPallet[249] = Color.FromArgb(39, 59, 59);
 			VzPallet[250] = Color.FromArgb(71, 91, 91);
 			VzPallet[251] = Color.FromArgb(103, 127, 127);
