@@ -68,7 +68,7 @@ namespace ColourStudio {
 				DefaultBmp = CheckColors(NewBmp, true);
 				ReplaceColors();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				MessageBox.Show("Error: Invalid Picture Format");
 			}
@@ -146,7 +146,7 @@ namespace ColourStudio {
 					DefaultBmp = CheckColors(NewBmp, false);
 					ReplaceColors();
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					MessageBox.Show("Error: Invalid Picture Format");
 				}
@@ -155,8 +155,8 @@ namespace ColourStudio {
 		
 		private void Button_AddBMP_Click(object sender, EventArgs e)
 		{
-			BmpFile Form = new BmpFile(this, LB_BitMapDir);
-			Form.Show();
+			BmpFile bmpFile = new BmpFile(this, LB_BitMapDir);
+			bmpFile.Show();
 			this.Enabled = false;
 		}
 		
